@@ -1,0 +1,5 @@
+/// <summary>
+/// Kinds of audio source whose volume can be set separately.
+/// </summary>
+[System.Serializable]
+public enum AudioSourceTypes {SoundEffect, Music}

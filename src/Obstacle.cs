@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Obstacle
+{
+    public string name;
+    public float minimumHeight;
+    public GameObject enemyObject;
+    public bool createBetweenBranches;
+}
