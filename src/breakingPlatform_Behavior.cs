@@ -33,5 +33,23 @@ public class breakingPlatform_Behavior : MonoBehaviour {
 			Destroy (gameObject);
 	}
 	
+	/// <summary>
+	/// Starts the break: the planks fall, the sound plays, and the platform no longer catches the
+	/// player.
+	/// </summary>
+	public virtual void BreakPlatform (){
+		isBreaking = true;
+		startTime = Time.time;
+		for(i=0;i<plankRigidbody.Length;i++)
+		{
+			plankRigidbody[i].isKinematic = false;
+			plankRigidbody[i].useGravity = true;
+		}
+		if(audioSource)
+			audioSource.Play ();
+		colliderComponent = (Collider)gameObject.GetComponent (typeof(Collider));
+		if(colliderComponent)
+			colliderComponent.enabled = false;
+	}
 
 }
