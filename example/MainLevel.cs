@@ -409,7 +409,25 @@ public static partial class Levels
 		end.levelControlScript = level;
 	}
 
-	static void LiteEndScreen() { }
+	static button_general_behavior Button(string name, float y, string levelToLoad)
+	{
+		var button = With<button_general_behavior>(Texture(name, null, 0.5f, y, 0.5f, 0.08f));
+		button.levelToLoad = levelToLoad;
+		return button;
+	}
 
-	static void BuyScreen() { }
+	/// <summary>Where the lite build's run ends at the tree top.</summary>
+	static void LiteEndScreen()
+	{
+		Text("LiteEndText", null, 0.5f, 0.7f, "You reached the top of the lite tree!\nThe full version's tree goes on.");
+		Button("ContinueButton", 0.3f, "buy_screen");
+	}
+
+	/// <summary>Offers the full version at the store's address; nothing is bought here.</summary>
+	static void BuyScreen()
+	{
+		Text("BuyText", null, 0.5f, 0.7f, "Get the full version:\nendless climbing and every unlockable.");
+		Button("StoreButton", 0.4f, "").AndroidURLToLoad = "https://store.example/full-version";
+		Button("BuyMainMenuButton", 0.25f, "title_menu");
+	}
 }
