@@ -89,7 +89,14 @@ public static partial class Levels
 		forest.loop = true;
 		forest.Play();
 
-		// Main screen: theme titles slide under the swipe surface; the buttons below.
+		// Main screen: the outlined game title; theme titles slide under the swipe surface; the buttons below.
+		var outlined = With<guiTextBehavior>(Text("GameTitle", m, 0.5f, 0.85f));
+		outlined.guiTextValue = outlined.guiText;
+		outlined.guiOutline1 = Text("GameTitleOutline", m, 0.497f, 0.85f);
+		outlined.guiOutline2 = Text("GameTitleOutline", m, 0.503f, 0.85f);
+		outlined.guiOutline3 = Text("GameTitleOutline", m, 0.5f, 0.847f);
+		outlined.guiOutline4 = Text("GameTitleOutline", m, 0.5f, 0.853f);
+		outlined.SetText("Climb the Tree");
 		GameObject titles = Make("ThemeTitles", m, 0, 0);
 		string[] themes = { "Forest", "Autumn", "Winter", "Night" };
 		for (int i = 0; i < themes.Length; i++) Text("ThemeTitle " + themes[i], titles.transform, 0.5f - i, 0.62f, themes[i]);

@@ -343,4 +343,24 @@ public class MainLevelTests : GameTest
 		Do("wait 0.1");
 		Assert.InRange(Mathf.Abs(moving.transform.position.y - y), 0.01f, 0.21f);
 	}
+
+	[Fact]
+	public void GuiHelpersShowFramesPerSecondOutlinesPopOnAndFadeIn()
+	{
+		StartTitle();
+		Assert.Equal(5, Object.FindObjectsOfType(typeof(GUIText)).Count(t => ((GUIText)t).text == "Climb the Tree"));
+		Do("click 0.5 0.42", "wait 0.5", "click 0.5 0.25", "wait 1");
+		Assert.Equal("60.00", Get<GUIText>("FPS").text);
+
+		Lift(-20);
+		Vector3 full = new Vector3(0.6f, 0.08f, 1);
+		Transform gameOver = Find("GameOver").transform;
+		Assert.InRange(gameOver.localScale.x, 0.1f, 0.9f);
+		Assert.InRange(Get<GUITexture>("EndBackground").color.a, 0.1f, 0.9f);
+		Do("wait 0.12");
+		Assert.True(gameOver.localScale.x > full.x);
+		Do("wait 0.2");
+		Assert.Equal(full.ToString(), gameOver.localScale.ToString());
+		Assert.Equal(1, Get<GUITexture>("EndBackground").color.a);
+	}
 }

@@ -44,8 +44,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool inScene;
 		[NonSerialized] Transform ownTransform;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -122,7 +120,7 @@ namespace UnityEngine
 		[NonSerialized] public GameObject gameObject;
 
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { get { return gameObject.tag; } }
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
 		public GUIText guiText { get { return gameObject.guiText; } }

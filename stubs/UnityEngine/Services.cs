@@ -22,7 +22,7 @@ namespace UnityEngine
 		public static float sleepTimeout;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27, Space = 32 }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
