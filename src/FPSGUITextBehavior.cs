@@ -24,7 +24,7 @@ public class FPSGUITextBehavior : MonoBehaviour {
 		timeleft -= Time.deltaTime;
 		// This sums per-frame rates scaled by timeScale, so a paused game reads 0. The shown value
 		// is their average, not frames divided by elapsed time.
-		accum += Time.timeScale/Time.deltaTime;
+		accum += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0;
 		++frames;
 		
 		// Interval ended - update GUI text and start new interval

@@ -351,6 +351,11 @@ public class MainLevelTests : GameTest
 		Assert.Equal(5, Object.FindObjectsOfType(typeof(GUIText)).Count(t => ((GUIText)t).text == "Climb the Tree"));
 		Do("click 0.5 0.42", "wait 0.5", "click 0.5 0.25", "wait 1");
 		Assert.Equal("60.00", Get<GUIText>("FPS").text);
+		Do("key Escape", "wait 0.5", "key Escape");
+		var rates = new System.Collections.Generic.HashSet<string>();
+		for (int i = 0; i < 60; i++) { Engine.RunFrame(); rates.Add(Get<GUIText>("FPS").text); }
+		Assert.DoesNotContain("NaN", rates);
+		Assert.Contains(rates, r => float.Parse(r, System.Globalization.CultureInfo.InvariantCulture) < 60);
 
 		Lift(-20);
 		Vector3 full = new Vector3(0.6f, 0.08f, 1);
