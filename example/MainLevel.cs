@@ -108,7 +108,7 @@ public static partial class Levels
 		return go;
 	}
 
-	static GameObject PlayerPrefab(Transform camera)
+	static GameObject PlayerPrefab()
 	{
 		GameObject root = Make("Player", null, 0, 0);
 		root.tag = "Player";
@@ -329,7 +329,7 @@ public static partial class Levels
 		level.nutsLossAudioSource = Sound(Make("NutsLossSound", null, 0, 0), AudioSourceTypes.SoundEffect);
 		level.dieSoundClip = new AudioClip { name = "die" };
 		level.loseNutsSoundClip = new AudioClip { name = "lose nuts" };
-		level.mainChar = new[] { PlayerPrefab(cameraObject.transform) };
+		level.mainChar = new[] { PlayerPrefab() };
 		level.liteTreeTop = LiteTreeTopPrefab();
 		GameObject trunk = Make("TreeSection", null, 0, 0);
 		trunk.tag = "Trunk";

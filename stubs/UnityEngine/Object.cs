@@ -86,8 +86,7 @@ namespace UnityEngine
 
 		public Component GetComponent(string type)
 		{
-			foreach (Component c in components)
-				for (Type t = c.GetType(); t != null; t = t.BaseType) if (t.Name == type) return c;
+			foreach (Component c in components) if (c.GetType().Name == type) return c;
 			return null;
 		}
 
