@@ -28,7 +28,7 @@ namespace UnityEngine
 		public bool isVisible { get { return visible; } }
 	}
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { VelocityChange }
 
 	public class Rigidbody : Component
 	{
@@ -38,7 +38,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
+			velocity += force;
 		}
 	}
 
@@ -126,7 +126,7 @@ namespace UnityEngine
 		internal float time, length;
 		internal bool loop;
 
-		public float normalizedTime { get { return time / length; } set { time = value * length; } }
+		public float normalizedTime { set { time = value * length; } }
 	}
 
 	/// <summary>One state per clip the host adds; one state plays at a time.</summary>

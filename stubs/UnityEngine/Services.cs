@@ -24,7 +24,7 @@ namespace UnityEngine
 
 	public enum KeyCode { Escape = 27, Space = 32 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
