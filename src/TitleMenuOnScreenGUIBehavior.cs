@@ -87,9 +87,8 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 		PlayerPrefs.SetInt("unlockNumberEnemiesKilled_LightningNut", 5);
 		PlayerPrefs.SetInt("unlockNumberNuts_Spring", 50);
 		PlayerPrefs.SetInt("numberOfUnlockableItems", 6);
-		// Time.time is close to zero during Awake, so this seed is usually the same on every
-		// launch.
-		UnityEngine.Random.seed = (int)Time.time;
+		// Seeded from the clock, since Time.time is close to zero during Awake on every launch.
+		UnityEngine.Random.seed = (int)DateTime.Now.Ticks;
 		// The saved theme is applied without animation. Out-of-range values are clamped inside
 		// SwapTheme before any skybox is indexed.
 		currentTheme = PlayerPrefs.GetInt("theme");

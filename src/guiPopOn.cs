@@ -34,8 +34,8 @@ public class guiPopOnBehavior : MonoBehaviour
         if (!thisGUITexture && !thisGUIText)
             Debug.Log("The GameObject the PopUp Script is attached to doesn't have a GUITexture or GUIText component!  You need to fix this.");
 
-        //there's a bug if you animate on load
-        lastFrameWasEnabled = false;
+        // Without animateOnLoad, being enabled at load is no edge to animate on.
+        lastFrameWasEnabled = thisGUIText ? thisGUIText.enabled : thisGUITexture && thisGUITexture.enabled;
 
         if (animateOnLoad)
         {

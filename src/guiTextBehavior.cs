@@ -28,12 +28,12 @@ public class guiTextBehavior : MonoBehaviour
 		guiOutline4.enabled = false;
 	}
 	
-	/// <summary>
-	/// Only the main text is re-enabled here; the outline copies stay in whatever state HideText
-	/// left them.
-	/// </summary>
 	public virtual void ShowText()
 	{
 		guiTextValue.enabled = true;
+		guiOutline1.enabled = true;
+		guiOutline2.enabled = true;
+		guiOutline3.enabled = true;
+		guiOutline4.enabled = true;
 	}
 }

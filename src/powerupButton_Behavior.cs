@@ -160,7 +160,8 @@ public class powerupButton_Behavior : MonoBehaviour
 	public virtual void SetMode( string modeName )
 	{
 		// For every known mode: an empty slot plays the appear animation, a different mode plays
-		// the highlight, and the same mode plays neither.
+		// the highlight, and the same mode plays neither. A fade-out still running stops.
+		isAnimatingAway = false;
 		if ( modeName == "BLUESHIELD" )
 		{
 			if ( currentMode == string.Empty )

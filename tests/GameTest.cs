@@ -22,6 +22,8 @@ public abstract class GameTest
 	protected static void Play(bool lite = false)
 	{
 		StartTitle(lite);
+		// The title seeds from the clock; the tests want the same level each run.
+		Random.seed = 0;
 		Do("click 0.5 0.42", "wait 0.5");
 		if (Application.loadedLevelName == "title_menu") Do("click 0.5 0.25");
 		Do("wait 0.5");

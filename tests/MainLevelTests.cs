@@ -190,7 +190,7 @@ public class MainLevelTests : GameTest
 	}
 
 	[Fact]
-	public void InvincibleStopsTheMusicForItsOwnLoop()
+	public void InvincibleStopsTheMusicForItsOwnLoopAndTheButtonTakesTheNextPowerUp()
 	{
 		PlayerPrefs.SetInt("CollectedPowerupBefore", 1);
 		CollectPowerUp("INVINCIBLE", 3);
@@ -198,6 +198,12 @@ public class MainLevelTests : GameTest
 		Assert.Equal("INVINCIBLE", Player.GetSpecialMode());
 		Assert.False(Get<AudioSource>("Music").isPlaying);
 		Assert.True(Get<AudioSource>("InvincibleSound").isPlaying);
+		// One caught while the used one still fades out stays on the button.
+		GameObject next = (GameObject)Object.Instantiate(Level.nut, Vector3.zero, Quaternion.identity);
+		next.GetComponent<nutBehavior_Script>().SetSpecialMode("INVINCIBLE");
+		BringToPlayer(next);
+		Do("wait 0.3");
+		Assert.Contains("Powerup_Button (0.89, 0.07) invincible", Shown);
 		Do("wait 7");
 		Assert.Equal("", Player.GetSpecialMode());
 		Assert.True(Get<AudioSource>("Music").isPlaying);
@@ -349,6 +355,9 @@ public class MainLevelTests : GameTest
 	{
 		StartTitle();
 		Assert.Equal(5, Object.FindObjectsOfType(typeof(GUIText)).Count(t => ((GUIText)t).text == "Climb the Tree"));
+		Get<guiTextBehavior>("GameTitle").HideText();
+		Get<guiTextBehavior>("GameTitle").ShowText();
+		Assert.Equal(5, Object.FindObjectsOfType(typeof(GUIText)).Count(t => ((GUIText)t).enabled && ((GUIText)t).text == "Climb the Tree"));
 		Do("click 0.5 0.42", "wait 0.5", "click 0.5 0.25", "wait 1");
 		Assert.Equal("60.00", Get<GUIText>("FPS").text);
 		Do("key Escape", "wait 0.5", "key Escape");

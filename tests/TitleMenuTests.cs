@@ -27,6 +27,16 @@ public class TitleMenuTests : GameTest
 	}
 
 	[Fact]
+	public void EachLaunchSeedsTheRandomNumbersAfresh()
+	{
+		StartTitle();
+		float first = Random.value;
+		Engine.Reset();
+		StartTitle();
+		Assert.NotEqual(first, Random.value);
+	}
+
+	[Fact]
 	public void SplashStaysWhileEachThemeIsPreloaded()
 	{
 		Levels.Register(false);
