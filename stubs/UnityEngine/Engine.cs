@@ -204,15 +204,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static void SendMessage(GameObject go, string name, object[] args, SendMessageOptions options)
+		internal static void SendMessage(GameObject go, string name, object[] args)
 		{
 			if (!go.active) return;
-			bool received = false;
 			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour)
-					received |= args != null && Call(c, name, args) || Call(c, name);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.Log("SendMessage " + name + " has no receiver!");
+				if (c is MonoBehaviour && !(args != null && Call(c, name, args))) Call(c, name);
 		}
 
 		// ---- coroutines -----------------------------------------------------------------------

@@ -92,9 +92,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null); }
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, new[] { value }, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, new[] { value }); }
 
 		public static GameObject Find(string name)
 		{

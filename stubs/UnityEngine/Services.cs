@@ -128,5 +128,5 @@ namespace UnityEngine
 		public static Material skybox;
 	}
 
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+	public enum SendMessageOptions { DontRequireReceiver }
 }
