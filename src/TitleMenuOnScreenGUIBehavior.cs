@@ -8,11 +8,11 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 {
 	public TitleMenuOnScreenGUIBehavior()
 	{
-		mainScreenPosition = new Vector3((float)0, (float)0, (float)0);
-		aboutScreenPosition = new Vector3((float)1, (float)0, (float)0);
-		optionsScreenPosition = new Vector3((float)0, (float)1, (float)0);
-		instructionsScreenPosition = new Vector3((float)(-1), (float)0, (float)0);
-		unlockablesScreenPosition = new Vector3((float)0, (float)(-1), (float)0);
+		mainScreenPosition = new Vector3(0, 0, 0);
+		aboutScreenPosition = new Vector3(1, 0, 0);
+		optionsScreenPosition = new Vector3(0, 1, 0);
+		instructionsScreenPosition = new Vector3(-1, 0, 0);
+		unlockablesScreenPosition = new Vector3(0, -1, 0);
 		// Screen slides and title-object moves take 0.2 seconds. The same 0.2 is hard-coded as the
 		// per-theme preload step in Update.
 		animationLength = 0.2f;
@@ -24,7 +24,7 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 	public virtual void Awake()
 	{
 		// A zero sleep timeout keeps the device screen from dimming while the menu is open.
-		Screen.sleepTimeout = (float)0;
+		Screen.sleepTimeout = 0;
 		loadingScreen.enabled = false;
 		splashScreen.enabled = true;
 		isLoading = true;
@@ -50,23 +50,23 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 		else if (PlayerPrefs.GetString("version") == "1.0.5")
 		{
 			PlayerPrefs.SetString("version", "1.0.6");
-			infoPopupText.Push((object)"\n\nNew Feature!\n\nNow the nuts you\ncollect determine how\nlong power-ups\nwill last!\n\nCollect more nuts for\nlonger fireballs and\ninvincibility!");
+			infoPopupText.Push("\n\nNew Feature!\n\nNow the nuts you\ncollect determine how\nlong power-ups\nwill last!\n\nCollect more nuts for\nlonger fireballs and\ninvincibility!");
 		}
 		else if (PlayerPrefs.GetString("version") == "1.0.1")
 		{
 			PlayerPrefs.SetString("version", "1.0.6");
 			PlayerPrefs.SetInt("sound_effects_on", 1);
 			PlayerPrefs.SetInt("music_on", 1);
-			infoPopupText.Push((object)"\n\nNew Feature!\n\nNow the nuts you\ncollect determine how\nlong power-ups\nwill last!\n\nCollect more nuts for\nlonger fireballs and\ninvincibility!");
-			infoPopupText.Push((object)"\n\nNew Feature!\n\nYou can turn\nmusic or sound effects\noff and on separately,\nand listen to your\nown music while playing!");
+			infoPopupText.Push("\n\nNew Feature!\n\nNow the nuts you\ncollect determine how\nlong power-ups\nwill last!\n\nCollect more nuts for\nlonger fireballs and\ninvincibility!");
+			infoPopupText.Push("\n\nNew Feature!\n\nYou can turn\nmusic or sound effects\noff and on separately,\nand listen to your\nown music while playing!");
 		}
 		else if (PlayerPrefs.GetString("version") == "1.0.0")
 		{
 			PlayerPrefs.SetString("version", "1.0.6");
 			PlayerPrefs.SetInt("sound_effects_on", 1);
 			PlayerPrefs.SetInt("music_on", 1);
-			infoPopupText.Push((object)"\n\nNew Feature!\n\nNow the nuts you\ncollect determine how\nlong power-ups\nwill last!\n\nCollect more nuts for\nlonger fireballs and\ninvincibility!");
-			infoPopupText.Push((object)"\n\nNew Feature!\n\nYou can turn\nmusic or sound effects\noff and on separately,\nand listen to your\nown music while playing!");
+			infoPopupText.Push("\n\nNew Feature!\n\nNow the nuts you\ncollect determine how\nlong power-ups\nwill last!\n\nCollect more nuts for\nlonger fireballs and\ninvincibility!");
+			infoPopupText.Push("\n\nNew Feature!\n\nYou can turn\nmusic or sound effects\noff and on separately,\nand listen to your\nown music while playing!");
 		}
 		else
 		{
@@ -104,9 +104,8 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 		// The inspector alpha of the white background is read as the fully faded-in level before
 		// the background is hidden. Reordering these lines would lose that value.
 		whiteBackgroundTransAmount = whiteGUIBackground.color.a;
-		int num = 0;
 		Color color = whiteGUIBackground.color;
-		color.a = num;
+		color.a = 0;
 		whiteGUIBackground.color = color;
 		instructionsScreenPlayButton.enabled = true;
 	}
@@ -118,7 +117,7 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 			// One theme is loaded every 0.2 s after start, so with 4 themes the splash stays up
 			// for about 0.6 to 0.8 s. Each skybox and particle material is shown once so it is
 			// loaded before the menu appears.
-			if (Time.time - startTime > 0.2f * (float)themeCounter)
+			if (Time.time - startTime > 0.2f * themeCounter)
 			{
 				RenderSettings.skybox = themeSkyboxes[themeCounter];
 				environmentalParticlesEmitter.renderer.material = themeEnvironmentalParticleMaterial[themeCounter];
@@ -134,22 +133,22 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 				isLoading = false;
 				if (infoPopupText.length > 0)
 				{
-					isAnouncing = true;
-					AnnoucenNextInfo();
+					isAnnouncing = true;
+					AnnounceNextInfo();
 					// Swiping stays off while popups are queued. InfoPopupClosed turns it back on
 					// once the queue is empty.
 					swipeSurface.Disable();
 				}
 				else
 				{
-					isAnouncing = false;
+					isAnnouncing = false;
 					swipeSurface.Enable();
 				}
 			}
 			return;
 		}
 		// Announcements block all menu input and animation until the last popup closes.
-		if (isAnouncing)
+		if (isAnnouncing)
 		{
 			return;
 		}
@@ -160,16 +159,14 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 			screenTransform.position = Vector3.Slerp(startPos, targetPos, (Time.time - startTime) / animationLength);
 			if (isWhiteBackgroundAnimatingOn)
 			{
-				float num = Mathf.Lerp((float)0, whiteBackgroundTransAmount, (Time.time - startTime) / animationLength);
 				Color color = whiteGUIBackground.color;
-				color.a = num;
+				color.a = Mathf.Lerp(0, whiteBackgroundTransAmount, (Time.time - startTime) / animationLength);
 				whiteGUIBackground.color = color;
 			}
 			if (isWhiteBackgroundAnimatingOff)
 			{
-				float num2 = Mathf.Lerp(whiteBackgroundTransAmount, (float)0, (Time.time - startTime) / animationLength);
 				Color color = whiteGUIBackground.color;
-				color.a = num2;
+				color.a = Mathf.Lerp(whiteBackgroundTransAmount, 0, (Time.time - startTime) / animationLength);
 				whiteGUIBackground.color = color;
 			}
 			if (Time.time - startTime > animationLength)
@@ -178,16 +175,14 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 				screenTransform.position = targetPos;
 				if (isWhiteBackgroundAnimatingOn)
 				{
-					float num3 = whiteBackgroundTransAmount;
 					Color color = whiteGUIBackground.color;
-					color.a = num3;
+					color.a = whiteBackgroundTransAmount;
 					whiteGUIBackground.color = color;
 				}
 				if (isWhiteBackgroundAnimatingOff)
 				{
-					int num4 = 0;
 					Color color = whiteGUIBackground.color;
-					color.a = num4;
+					color.a = 0;
 					whiteGUIBackground.color = color;
 				}
 			}
@@ -253,17 +248,15 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 		// only if that state is set elsewhere.
 		if (animatingTitleObjects)
 		{
-			float num5 = Mathf.Lerp(titleBoxAnimStartX, titleBoxAnimEndX, (Time.time - titleBoxAnimStartTime) / animationLength);
-			Vector3 vector = themeTitleObjectControllerTransform.localPosition;
-			vector.x = num5;
-			themeTitleObjectControllerTransform.localPosition = vector;
+			Vector3 position = themeTitleObjectControllerTransform.localPosition;
+			position.x = Mathf.Lerp(titleBoxAnimStartX, titleBoxAnimEndX, (Time.time - titleBoxAnimStartTime) / animationLength);
+			themeTitleObjectControllerTransform.localPosition = position;
 			if (Time.time - titleBoxAnimStartTime > animationLength)
 			{
 				animatingTitleObjects = false;
-				float num7 = titleBoxAnimEndX;
-				Vector3 vector10 = themeTitleObjectControllerTransform.localPosition;
-				vector10.x = num7;
-				themeTitleObjectControllerTransform.localPosition = vector10;
+				position = themeTitleObjectControllerTransform.localPosition;
+				position.x = titleBoxAnimEndX;
+				themeTitleObjectControllerTransform.localPosition = position;
 			}
 		}
 		if (!animatingTitleObjectsBounceBack)
@@ -274,57 +267,53 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 		// the start X during the second half, finishing where it began.
 		if (Time.time - titleBoxAnimStartTime < 0.5f * animationLength)
 		{
-			float num9 = Mathf.Lerp(titleBoxAnimStartX, titleBoxAnimEndX, (Time.time - titleBoxAnimStartTime) / (0.5f * animationLength));
-			Vector3 vector19 = themeTitleObjectControllerTransform.localPosition;
-			vector19.x = num9;
-			themeTitleObjectControllerTransform.localPosition = vector19;
+			Vector3 position = themeTitleObjectControllerTransform.localPosition;
+			position.x = Mathf.Lerp(titleBoxAnimStartX, titleBoxAnimEndX, (Time.time - titleBoxAnimStartTime) / (0.5f * animationLength));
+			themeTitleObjectControllerTransform.localPosition = position;
 		}
 		else
 		{
-			float num11 = Mathf.Lerp(titleBoxAnimEndX, titleBoxAnimStartX, (Time.time - titleBoxAnimStartTime - 0.5f * animationLength) / (0.5f * animationLength));
-			Vector3 vector28 = themeTitleObjectControllerTransform.localPosition;
-			vector28.x = num11;
-			themeTitleObjectControllerTransform.localPosition = vector28;
+			Vector3 position = themeTitleObjectControllerTransform.localPosition;
+			position.x = Mathf.Lerp(titleBoxAnimEndX, titleBoxAnimStartX, (Time.time - titleBoxAnimStartTime - 0.5f * animationLength) / (0.5f * animationLength));
+			themeTitleObjectControllerTransform.localPosition = position;
 		}
 		if (!(Time.time - titleBoxAnimStartTime > animationLength))
 		{
 			return;
 		}
 		animatingTitleObjectsBounceBack = false;
-		float num13 = titleBoxAnimStartX;
-		Vector3 vector37 = themeTitleObjectControllerTransform.localPosition;
-		vector37.x = num13;
-		themeTitleObjectControllerTransform.localPosition = vector37;
+		Vector3 startPosition = themeTitleObjectControllerTransform.localPosition;
+		startPosition.x = titleBoxAnimStartX;
+		themeTitleObjectControllerTransform.localPosition = startPosition;
 	}
 
 	/// <summary>
 	/// Each popup takes the oldest queued text. The popup is told about this object so it can
 	/// report back through InfoPopupClosed when closed.
 	/// </summary>
-	public virtual void AnnoucenNextInfo()
+	public virtual void AnnounceNextInfo()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(infoPopup, Vector3.zero, Quaternion.identity);
-		InfoPopup popup = (InfoPopup)gameObject.GetComponent(typeof(InfoPopup));
-		InfoPopup popup2 = popup;
-		object obj = infoPopupText.Shift();
+		GameObject popupObject = (GameObject)Instantiate(infoPopup, Vector3.zero, Quaternion.identity);
+		InfoPopup popup = (InfoPopup)popupObject.GetComponent(typeof(InfoPopup));
+		object text = infoPopupText.Shift();
 		// The queue stores untyped objects, so entries that are not strings are converted to
 		// strings before display.
-		if (!(obj is string))
+		if (!(text is string))
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(string));
+			text = RuntimeServices.Coerce(text, typeof(string));
 		}
-		popup2.SetText((string)obj);
-		popup.SetObjectToNotify(this.gameObject);
+		popup.SetText((string)text);
+		popup.SetObjectToNotify(gameObject);
 	}
 
 	public virtual void InfoPopupClosed()
 	{
 		if (infoPopupText.length > 0)
 		{
-			AnnoucenNextInfo();
+			AnnounceNextInfo();
 			return;
 		}
-		isAnouncing = false;
+		isAnnouncing = false;
 		swipeSurface.Enable();
 	}
 
@@ -460,7 +449,7 @@ public class TitleMenuOnScreenGUIBehavior : MonoBehaviour
 
 	private UnityScript.Lang.Array infoPopupText;
 
-	private bool isAnouncing;
+	private bool isAnnouncing;
 
 	public GUITexture liteGUITexture;
 
