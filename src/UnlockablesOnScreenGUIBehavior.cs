@@ -1,16 +1,17 @@
 using System;
+using UnityEngine;
 /// <summary>
 /// Lists the six unlockable items on the title screen, each drawn dark when unlocked and light when
 /// locked, with a goal line whose heights follow the metric setting.
 /// </summary>
 [Serializable]
-public class UnlockablesOnScreenGUIBehavior : UnityEngine.MonoBehaviour
+public class UnlockablesOnScreenGUIBehavior : MonoBehaviour
 {
-    public UnityEngine.GUIText[] unlockedText;
-    public UnityEngine.GUIText[] unlockedDesc;
-    public UnityEngine.GUIText[] unlockedStatus;
-    public UnityEngine.Material lightFontTexture;
-    public UnityEngine.Material darkFontTexture;
+    public GUIText[] unlockedText;
+    public GUIText[] unlockedDesc;
+    public GUIText[] unlockedStatus;
+    public Material lightFontTexture;
+    public Material darkFontTexture;
     private bool[] unlockedItems;
     /// <summary>
     /// Item constants index both the unlock flags and the three GUIText arrays, so each inspector
@@ -47,23 +48,23 @@ public class UnlockablesOnScreenGUIBehavior : UnityEngine.MonoBehaviour
     private int metric = 0;
     public virtual void Start()
     {
-        numberOfUnlockableItems = UnityEngine.PlayerPrefs.GetInt("numberOfUnlockableItems");
+        numberOfUnlockableItems = PlayerPrefs.GetInt("numberOfUnlockableItems");
         // Goals are read with GetInt and stored as floats, so they stay whole numbers and print
         // without a decimal part.
-        unlockHeight_Trampoline = UnityEngine.PlayerPrefs.GetInt("unlockHeight_Trampoline");
-        unlockHeight_RedShieldNut = UnityEngine.PlayerPrefs.GetInt("unlockHeight_RedShieldNut");
-        unlockHeight_BlueShieldNut = UnityEngine.PlayerPrefs.GetInt("unlockHeight_BlueShieldNut");
-        unlockHeight_InvincibleNut = UnityEngine.PlayerPrefs.GetInt("unlockHeight_InvincibleNut");
-        unlockNumberEnemiesKilled_LightningNut = UnityEngine.PlayerPrefs.GetInt("unlockNumberEnemiesKilled_LightningNut");
-        unlockNumberNuts_Spring = UnityEngine.PlayerPrefs.GetInt("unlockNumberNuts_Spring");
-        metric = UnityEngine.PlayerPrefs.GetInt("metric");
+        unlockHeight_Trampoline = PlayerPrefs.GetInt("unlockHeight_Trampoline");
+        unlockHeight_RedShieldNut = PlayerPrefs.GetInt("unlockHeight_RedShieldNut");
+        unlockHeight_BlueShieldNut = PlayerPrefs.GetInt("unlockHeight_BlueShieldNut");
+        unlockHeight_InvincibleNut = PlayerPrefs.GetInt("unlockHeight_InvincibleNut");
+        unlockNumberEnemiesKilled_LightningNut = PlayerPrefs.GetInt("unlockNumberEnemiesKilled_LightningNut");
+        unlockNumberNuts_Spring = PlayerPrefs.GetInt("unlockNumberNuts_Spring");
+        metric = PlayerPrefs.GetInt("metric");
         // Any value other than 1, including an unset preference (GetInt returns 0), shows feet.
-        if (UnityEngine.PlayerPrefs.GetInt("metric") != 1) {
+        if (PlayerPrefs.GetInt("metric") != 1) {
             heightMeasurement = "ft";
-            actualHeightTrampoline = UnityEngine.Mathf.Round(unlockHeight_Trampoline * metersToFeet);
-            actualHeightRedShield = UnityEngine.Mathf.Round(unlockHeight_RedShieldNut * metersToFeet);
-            actualHeightBlueShield = UnityEngine.Mathf.Round(unlockHeight_BlueShieldNut * metersToFeet);
-            actualHeightInvincible = UnityEngine.Mathf.Round(unlockHeight_InvincibleNut * metersToFeet);
+            actualHeightTrampoline = Mathf.Round(unlockHeight_Trampoline * metersToFeet);
+            actualHeightRedShield = Mathf.Round(unlockHeight_RedShieldNut * metersToFeet);
+            actualHeightBlueShield = Mathf.Round(unlockHeight_BlueShieldNut * metersToFeet);
+            actualHeightInvincible = Mathf.Round(unlockHeight_InvincibleNut * metersToFeet);
         }
         else {
             heightMeasurement = "m";
@@ -78,7 +79,7 @@ public class UnlockablesOnScreenGUIBehavior : UnityEngine.MonoBehaviour
         for (i = 0; i < numberOfUnlockableItems; i++) {
             // An item counts as unlocked only when its stored value is above zero; zero or
             // negative means locked.
-            if (UnityEngine.PlayerPrefs.GetInt(("unlockable" + i)) > 0) {
+            if (PlayerPrefs.GetInt(("unlockable" + i)) > 0) {
                 unlockedItems[i] = true;
             }
             else {
@@ -159,7 +160,7 @@ public class UnlockablesOnScreenGUIBehavior : UnityEngine.MonoBehaviour
         }
         // The lite build hides four of the six rows but still sets their text and materials above,
         // so they reappear correctly if re-enabled.
-        if (UnityEngine.PlayerPrefs.GetInt("lite_version") == 1) {
+        if (PlayerPrefs.GetInt("lite_version") == 1) {
             unlockedText[item_RedShieldNut].enabled = false;
             unlockedDesc[item_RedShieldNut].enabled = false;
             unlockedStatus[item_RedShieldNut].enabled = false;
@@ -180,14 +181,14 @@ public class UnlockablesOnScreenGUIBehavior : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void OnGUI()
     {
-        if (UnityEngine.PlayerPrefs.GetInt("metric") != metric) {
-            metric = UnityEngine.PlayerPrefs.GetInt("metric");
-            if (UnityEngine.PlayerPrefs.GetInt("metric") != 1) {
+        if (PlayerPrefs.GetInt("metric") != metric) {
+            metric = PlayerPrefs.GetInt("metric");
+            if (PlayerPrefs.GetInt("metric") != 1) {
                 heightMeasurement = "ft";
-                actualHeightTrampoline = UnityEngine.Mathf.Round(unlockHeight_Trampoline * metersToFeet);
-                actualHeightRedShield = UnityEngine.Mathf.Round(unlockHeight_RedShieldNut * metersToFeet);
-                actualHeightBlueShield = UnityEngine.Mathf.Round(unlockHeight_BlueShieldNut * metersToFeet);
-                actualHeightInvincible = UnityEngine.Mathf.Round(unlockHeight_InvincibleNut * metersToFeet);
+                actualHeightTrampoline = Mathf.Round(unlockHeight_Trampoline * metersToFeet);
+                actualHeightRedShield = Mathf.Round(unlockHeight_RedShieldNut * metersToFeet);
+                actualHeightBlueShield = Mathf.Round(unlockHeight_BlueShieldNut * metersToFeet);
+                actualHeightInvincible = Mathf.Round(unlockHeight_InvincibleNut * metersToFeet);
             }
             else {
                 heightMeasurement = "m";

@@ -1,13 +1,14 @@
 using System;
+using UnityEngine;
 /// <summary>
 /// In-game display of height and nut count; the nut count flashes while it is zero or less.
 /// </summary>
 [Serializable]
-public class _onScreenGUI_Behavior : UnityEngine.MonoBehaviour
+public class _onScreenGUI_Behavior : MonoBehaviour
 {
-    public UnityEngine.GUIText guiHeightText;
-    public UnityEngine.GUIText guiNutsText;
-    public UnityEngine.GUIText guiNutsLabel;
+    public GUIText guiHeightText;
+    public GUIText guiNutsText;
+    public GUIText guiNutsLabel;
     public _levelControl_Script levelControlScript;
     private float metersToFeet = 3.28084f;
     private bool flashNuts = false;
@@ -28,21 +29,21 @@ public class _onScreenGUI_Behavior : UnityEngine.MonoBehaviour
         if (flashNuts) {
             // Time * 10 mod 3 cycles every 0.3 s; the first 0.1 s hides the text and the next 0.2
             // s shows it.
-            if ((((UnityEngine.Time.time * 10) % 3) < 1)) {
+            if ((((Time.time * 10) % 3) < 1)) {
                 // Both nut texts change alpha on their material, so anything else using the same
                 // material fades along with them.
-                UnityEngine.Color nutsTextColor = guiNutsText.material.color;
+                Color nutsTextColor = guiNutsText.material.color;
                 nutsTextColor.a = 0;
                 guiNutsText.material.color = nutsTextColor;
-                UnityEngine.Color nutsLabelColor = guiNutsLabel.material.color;
+                Color nutsLabelColor = guiNutsLabel.material.color;
                 nutsLabelColor.a = 0;
                 guiNutsLabel.material.color = nutsLabelColor;
             }
             else {
-                UnityEngine.Color nutsTextColor = guiNutsText.material.color;
+                Color nutsTextColor = guiNutsText.material.color;
                 nutsTextColor.a = 1;
                 guiNutsText.material.color = nutsTextColor;
-                UnityEngine.Color nutsLabelColor = guiNutsLabel.material.color;
+                Color nutsLabelColor = guiNutsLabel.material.color;
                 nutsLabelColor.a = 1;
                 guiNutsLabel.material.color = nutsLabelColor;
             }
@@ -52,11 +53,11 @@ public class _onScreenGUI_Behavior : UnityEngine.MonoBehaviour
     {
         // Heights arrive in metres and are rounded to whole units only for display.
         if (levelControlScript.IsMetric()) {
-            heightValue = UnityEngine.Mathf.RoundToInt(newHeight);
+            heightValue = Mathf.RoundToInt(newHeight);
             guiHeightText.text = (heightValue + "m");
         }
         else {
-            heightValue = UnityEngine.Mathf.RoundToInt(newHeight * metersToFeet);
+            heightValue = Mathf.RoundToInt(newHeight * metersToFeet);
             guiHeightText.text = (heightValue + "ft");
         }
     }
@@ -68,10 +69,10 @@ public class _onScreenGUI_Behavior : UnityEngine.MonoBehaviour
         // after a flash phase.
         if (nutsValue > 0) {
             flashNuts = false;
-            UnityEngine.Color nutsTextColor = guiNutsText.material.color;
+            Color nutsTextColor = guiNutsText.material.color;
             nutsTextColor.a = 1;
             guiNutsText.material.color = nutsTextColor;
-            UnityEngine.Color nutsLabelColor = guiNutsLabel.material.color;
+            Color nutsLabelColor = guiNutsLabel.material.color;
             nutsLabelColor.a = 1;
             guiNutsLabel.material.color = nutsLabelColor;
         }

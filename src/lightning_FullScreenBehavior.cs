@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
 
 [Serializable]
 public class lightning_FullScreenBehavior : MonoBehaviour
@@ -31,6 +30,6 @@ public class lightning_FullScreenBehavior : MonoBehaviour
 			lightningGUI.enabled = false;
 			return;
 		}
-		Object.Destroy( gameObject );
+		Destroy( gameObject );
 	}
 }

@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using Application = UnityEngine.Application;
-using KeyCode = UnityEngine.KeyCode;
-using Touch = UnityEngine.Touch;
-using TouchPhase = UnityEngine.TouchPhase;
 
 [Serializable]
 public class pauseMenuBehavior : MonoBehaviour

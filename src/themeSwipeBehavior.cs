@@ -1,11 +1,12 @@
 using System;
+using UnityEngine;
 [Serializable]
-public class themeSwipeBehavior : UnityEngine.MonoBehaviour
+public class themeSwipeBehavior : MonoBehaviour
 {
     public TitleMenuOnScreenGUIBehavior titleScreenGUIScript;
-    private UnityEngine.Touch touch;
+    private Touch touch;
     private float touchStartX = 0f;
-    private UnityEngine.GUITexture thisGUITexture;
+    private GUITexture thisGUITexture;
     /// <summary>
     /// A swipe must cover more than a quarter of the screen width, e.g. over 160 px on a 640 px
     /// wide screen, to change theme.
@@ -17,24 +18,24 @@ public class themeSwipeBehavior : UnityEngine.MonoBehaviour
         thisGUITexture = this.guiTexture;
         // The pixel threshold is fixed at Start, so a later change in screen width keeps the old
         // value.
-        minimumTouchLenghPixels = (minimumTouchLengthPercent * UnityEngine.Screen.width);
+        minimumTouchLenghPixels = (minimumTouchLengthPercent * Screen.width);
     }
     public virtual void Update()
     {
-        if (UnityEngine.Input.touchCount > 0) {
-            touch = UnityEngine.Input.GetTouch(0);
-            if (touch.phase == UnityEngine.TouchPhase.Began) {
+        if (Input.touchCount > 0) {
+            touch = Input.GetTouch(0);
+            if (touch.phase == TouchPhase.Began) {
                 // The start is recorded only when the press begins on this texture; otherwise the
                 // previous touchStartX is kept.
                 if (thisGUITexture.HitTest(touch.position)) {
                     touchStartX = touch.position.x;
                 }
             }
-            if (touch.phase == UnityEngine.TouchPhase.Ended) {
+            if (touch.phase == TouchPhase.Ended) {
                 // The release must also land on the texture, so a swipe ending off it does
                 // nothing.
                 if (thisGUITexture.HitTest(touch.position)) {
-                    if (UnityEngine.Mathf.Abs(touch.position.x - touchStartX) <= minimumTouchLenghPixels) {
+                    if (Mathf.Abs(touch.position.x - touchStartX) <= minimumTouchLenghPixels) {
                     }
                     else {
                         // Moving right, or exactly at the threshold edge, goes down; moving left
@@ -49,15 +50,15 @@ public class themeSwipeBehavior : UnityEngine.MonoBehaviour
                 }
             }
         }
-        else if (UnityEngine.Input.GetMouseButtonDown(0) && thisGUITexture.HitTest(UnityEngine.Input.mousePosition)) {
-            touchStartX = UnityEngine.Input.mousePosition.x;
+        else if (Input.GetMouseButtonDown(0) && thisGUITexture.HitTest(Input.mousePosition)) {
+            touchStartX = Input.mousePosition.x;
         }
-        else if (UnityEngine.Input.GetMouseButtonUp(0)) {
-            if (thisGUITexture.HitTest(UnityEngine.Input.mousePosition)) {
-                if (UnityEngine.Mathf.Abs(UnityEngine.Input.mousePosition.x - touchStartX) <= minimumTouchLenghPixels) {
+        else if (Input.GetMouseButtonUp(0)) {
+            if (thisGUITexture.HitTest(Input.mousePosition)) {
+                if (Mathf.Abs(Input.mousePosition.x - touchStartX) <= minimumTouchLenghPixels) {
                 }
                 else {
-                    if (touchStartX <= UnityEngine.Input.mousePosition.x) {
+                    if (touchStartX <= Input.mousePosition.x) {
                         titleScreenGUIScript.SwapThemeDown();
                     }
                     else {
