@@ -560,7 +560,7 @@ public class _playerControl_Script : MonoBehaviour {
 					Jump();
 					
 					// If the thing you hit is a breaking platform, then activate it
-					if((breakingPlatform_Behavior)hit.gameObject.GetComponent(typeof(breakingPlatform_Behavior))) {
+					if(hit.gameObject.GetComponent(typeof(breakingPlatform_Behavior))) {
 						breakingPlatform_Behavior breakingPlatformBehaviorClass;
 						
 						breakingPlatformBehaviorClass = (breakingPlatform_Behavior)hit.gameObject.GetComponent(typeof(breakingPlatform_Behavior));

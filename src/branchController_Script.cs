@@ -51,7 +51,7 @@ public class branchController_Script : MonoBehaviour {
 		if(elapsedTime < 0)
 			elapsedTime = 0;
 		if(elapsedTime < 6 * bobLengthTime)
-				xRotation = bobStrength * Mathf.Sin (10* elapsedTime / (bobLengthTime * 3.1415927f)) * (1 / (Mathf.Pow (elapsedTime, 4) + 1));
+				xRotation = bobStrength * Mathf.Sin (10* elapsedTime / (bobLengthTime * Mathf.PI)) * (1 / (Mathf.Pow (elapsedTime, 4) + 1));
 				else
 				{
 					xRotation = 0;

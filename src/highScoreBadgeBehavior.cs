@@ -59,19 +59,15 @@ public class highScoreBadgeBehavior : MonoBehaviour
 			// The highlight runs for one more animationLength after the stamp ends, growing from
 			// 1x to 1.5x while its alpha drops from 1 to 0.
 			highlightTransform.localScale = Vector3.Lerp( Vector3.one, new Vector3( 1.5f, 1.5f, 1 ), ( ( ( Time.time - startTime - pauseLength ) - animationLength ) / animationLength ) );
-			{
-				Color highlightColor = highlightGUITexture.color;
-				highlightColor.a = Mathf.Lerp( 1, 0, ( ( ( Time.time - startTime - pauseLength ) - animationLength ) / animationLength ) );
-				highlightGUITexture.color = highlightColor;
-			}
+			Color highlightColor = highlightGUITexture.color;
+			highlightColor.a = Mathf.Lerp( 1, 0, ( ( ( Time.time - startTime - pauseLength ) - animationLength ) / animationLength ) );
+			highlightGUITexture.color = highlightColor;
 			if ( ( ( ( Time.time - startTime - pauseLength ) - animationLength ) > animationLength ) )
 			{
-				{
-					// Alpha is forced to 0 so no faint highlight is left after the last frame.
-					Color clearedColor = highlightGUITexture.color;
-					clearedColor.a = 0;
-					highlightGUITexture.color = clearedColor;
-				}
+				// Alpha is forced to 0 so no faint highlight is left after the last frame.
+				Color clearedColor = highlightGUITexture.color;
+				clearedColor.a = 0;
+				highlightGUITexture.color = clearedColor;
 				isHighlightAnimating = false;
 			}
 		}

@@ -12,13 +12,13 @@ public class themeSwipeBehavior : MonoBehaviour
     /// wide screen, to change theme.
     /// </summary>
     private float minimumTouchLengthPercent = 0.25f;
-    private float minimumTouchLenghPixels = 0f;
+    private float minimumTouchLengthPixels = 0f;
     public virtual void Start()
     {
         thisGUITexture = this.guiTexture;
         // The pixel threshold is fixed at Start, so a later change in screen width keeps the old
         // value.
-        minimumTouchLenghPixels = (minimumTouchLengthPercent * Screen.width);
+        minimumTouchLengthPixels = (minimumTouchLengthPercent * Screen.width);
     }
     public virtual void Update()
     {
@@ -35,7 +35,7 @@ public class themeSwipeBehavior : MonoBehaviour
                 // The release must also land on the texture, so a swipe ending off it does
                 // nothing.
                 if (thisGUITexture.HitTest(touch.position)) {
-                    if (Mathf.Abs(touch.position.x - touchStartX) <= minimumTouchLenghPixels) {
+                    if (Mathf.Abs(touch.position.x - touchStartX) <= minimumTouchLengthPixels) {
                     }
                     else {
                         // Moving right, or exactly at the threshold edge, goes down; moving left
@@ -55,7 +55,7 @@ public class themeSwipeBehavior : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(0)) {
             if (thisGUITexture.HitTest(Input.mousePosition)) {
-                if (Mathf.Abs(Input.mousePosition.x - touchStartX) <= minimumTouchLenghPixels) {
+                if (Mathf.Abs(Input.mousePosition.x - touchStartX) <= minimumTouchLengthPixels) {
                 }
                 else {
                     if (touchStartX <= Input.mousePosition.x) {
